@@ -75,6 +75,7 @@ namespace Garlavel
             fMenu.AdicionarControleDoPopUp(oPopUp, 17, "&Transmitir", "", true, false, null);
             fMenu.AdicionarControleDoPopUp(oPopUp, 89, "&Imprimir DAMDFE", "", true, false, null);
             fMenu.AdicionarControleDoPopUp(oPopUp, 98, "&Encerrar", "", true, false, null);
+            fMenu.AdicionarControleDoPopUp(oPopUp, 9020, "Incluir C&ondutor", "", true, false, null);
             fMenu.AdicionarControleDoPopUp(oPopUp, 16, "&Cancelar", "", true, false, null);
 
             checkCadastro.Checked = true;
@@ -271,7 +272,7 @@ namespace Garlavel
         {
             using (FormOpeCondutor formCondutor = new FormOpeCondutor())
             {
-                if (TemaUtil.ShowDialog(this, formCondutor) == DialogResult.OK)
+                if (TemaUtil.ShowDialog(formCondutor, this) == DialogResult.OK)
                 {
                     string nome = formCondutor.Nome;
                     string cpf = formCondutor.CPF;
@@ -663,6 +664,7 @@ namespace Garlavel
                     fMenu.SetEnabled(17, true);  //Transmitir
                     fMenu.SetEnabled(4, true); //Deletar
                     fMenu.SetEnabled(98, false); //Encerrar
+                    fMenu.SetEnabled(9020, false); //Condutor
                     fMenu.SetEnabled(16, false);  //Cancelar
                     fMenu.SetEnabled(89, false); //Imprimir DAMDFe
 
@@ -671,6 +673,7 @@ namespace Garlavel
                     fMenu.SetEnabled(17, false);  //Transmitir
                     fMenu.SetEnabled(4, false);  //Deletar
                     fMenu.SetEnabled(98, true);  //Encerrar
+                    fMenu.SetEnabled(9020, true); //Condutor
                     fMenu.SetEnabled(16, true);  //Cancelar
                     fMenu.SetEnabled(89, true); //Imprimir DAMDFe
                     break;
@@ -679,6 +682,7 @@ namespace Garlavel
                     fMenu.SetEnabled(17, false);  //Transmitir
                     fMenu.SetEnabled(4, false);  //Deletar
                     fMenu.SetEnabled(98, false);  //Encerrar
+                    fMenu.SetEnabled(9020, false); //Condutor
                     fMenu.SetEnabled(16, false);  //Cancelar
                     fMenu.SetEnabled(89, true); //Imprimir DAMDFe
                     break;
@@ -687,6 +691,7 @@ namespace Garlavel
                     fMenu.SetEnabled(17, false);  //Transmitir
                     fMenu.SetEnabled(4, false);  //Deletar
                     fMenu.SetEnabled(98, false);  //Encerrar
+                    fMenu.SetEnabled(9020, false); //Condutor
                     fMenu.SetEnabled(16, false);  //Cancelar
                     fMenu.SetEnabled(89, false); //Imprimir DAMDFe
                     break;
@@ -695,6 +700,7 @@ namespace Garlavel
                     fMenu.SetEnabled(17, false);  //Transmitir
                     fMenu.SetEnabled(4, false);  //Deletar
                     fMenu.SetEnabled(98, false);  //Encerrar
+                    fMenu.SetEnabled(9020, false); //Condutor
                     fMenu.SetEnabled(16, false);  //Cancelar
                     fMenu.SetEnabled(89, false); //Imprimir DAMDFe
                     break;

@@ -41,7 +41,7 @@ namespace Garlavel
         private MenuInfo fMenu;
         private System.Data.DataTable TableConsulta = new System.Data.DataTable();
         private DbSeguranca fSeguranca;
-        private StatusBar statusResultado;
+        private System.Windows.Forms.StatusBar statusResultado;
         private StatusBarPanel statusQuantidade;
         private StatusBarPanel statusValor;
         private DataGridViewTextBoxColumn colNumero;

@@ -1,0 +1,44 @@
+-- Tabelas do MDF-e, criadas na base de dados do arquivo quando ainda não existem.
+CREATE TABLE IF NOT EXISTS TABELA_MDFE_VEICULO (
+    Codigo INTEGER PRIMARY KEY AUTOINCREMENT,
+    Placa VARCHAR(9) NOT NULL,
+    RENAVAM VARCHAR(15),
+    CapM3 INTEGER,
+    CapKG INTEGER,
+    Tara INTEGER,
+    Tipo INTEGER,
+    tpCar INTEGER,
+    tpRod INTEGER,
+    prop INTEGER,
+    UF VARCHAR(2)
+);
+CREATE TABLE IF NOT EXISTS TABELA_MDFE (
+    CodigoMDFe INTEGER PRIMARY KEY AUTOINCREMENT,
+    Numero INTEGER,
+    Serie INTEGER,
+    Dia DATETIME,
+    Data_Inclusao DATETIME,
+    Unidade_Negocio INTEGER,
+    Funcionario INTEGER,
+    StatusMDFe INTEGER,
+    UFDescarga VARCHAR(2),
+    RodVeiculo INTEGER,
+    RodMot_Nome VARCHAR(60),
+    RodMot_CPF VARCHAR(11),
+    Observacoes TEXT,
+    ChaveMDFe VARCHAR(44),
+    ProtocoloMDFe VARCHAR(20),
+    ErroMDFe TEXT,
+    XmlMDFe TEXT,
+    SITUACAO INTEGER NOT NULL DEFAULT 0,
+    SeqEvento INTEGER NOT NULL DEFAULT 0
+);
+CREATE TABLE IF NOT EXISTS TABELA_MDFE_NOTA (
+    Codigo INTEGER PRIMARY KEY AUTOINCREMENT,
+    CodigoMDFe INTEGER NOT NULL,
+    Link INTEGER NOT NULL
+);
+CREATE TABLE IF NOT EXISTS TABELA_MDFE_NUMERO (
+    SERIE INTEGER PRIMARY KEY,
+    NUMERO INTEGER NOT NULL
+);
