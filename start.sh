@@ -36,7 +36,7 @@ fi
 
 export USERPROFILE=${USERPROFILE:-$HOME}
 export PATH=$top/stubs:$PATH
-export LANG=${LANG:-pt_BR.UTF-8}
+case "${LANG:-C}" in C|C.*|POSIX) export LANG=pt_BR.UTF-8 ;; esac
 if [ -n "$DISPLAY" ]; then
   exec mono "$bin/GarlavelMDFe.exe"
 else

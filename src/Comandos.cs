@@ -308,7 +308,7 @@ namespace Garlavel
             Opcional(emit, "xFant", Campo(emitente, "FANTASIA"));
             XmlElement endereco = Adicionar(emit, "enderEmit");
             Adicionar(endereco, "xLgr", Campo(emitente, "ENDERECO"));
-            string numero = Campo(emitente, "NUMERO");
+            string numero = Campo(emitente, "NUMERO_ENDERECO");
             Adicionar(endereco, "nro", numero.Length > 0 ? numero : "S/N");
             Adicionar(endereco, "xBairro", Campo(emitente, "BAIRRO"));
             Adicionar(endereco, "cMun", Campo(emitente, "CODIGO_CIDADE"));

@@ -253,7 +253,7 @@ namespace Garlavel
             }
             else
             {
-                scrollRegistros.Value = INDEX;
+                scrollRegistros.Value = INDEX + 1;
             }
         }
         private void edicaoNovo()
@@ -291,6 +291,8 @@ namespace Garlavel
             fVeiculo = null;
             dimensionar();
             posicionar();
+            // Value may not change (first record deleted), so the record now at that position is loaded here.
+            scrollRegistros_ValueChanged(scrollRegistros, System.EventArgs.Empty);
             edicaoAtualizar();
         }
         /// <summary>
@@ -435,8 +437,9 @@ namespace Garlavel
         }
         private void scrollRegistros_ValueChanged(object sender, System.EventArgs e)
         {
-            // Value 0 means there is no record to show.
-            if ((scrollRegistros.Value > 0))
+            // Value 0 means there is no record to show. Mono raises ValueChanged while the bounds are
+            // being set, so a position past the list is skipped too.
+            if ((scrollRegistros.Value > 0 && scrollRegistros.Value <= fListaVeiculos.Count))
             {
                 registroEditar(fListaVeiculos[scrollRegistros.Value - 1]);
             }

@@ -528,7 +528,7 @@ namespace Garlavel
             String motivoFalha = null;
             Control control = null;
 
-            if (motivoFalha == null && String.IsNullOrEmpty(textCPF.Text))
+            if (motivoFalha == null && String.IsNullOrEmpty(StringUtil.SomenteNumeros(textCPF.Text)))
             {
                 motivoFalha = "CPF do motorista não foi informado!";
                 control = textCPF;

@@ -5,14 +5,14 @@ using XtremeCommandBars;
 
 namespace Garlavel.Controls
 {
-    /// <summary>Um tema visual do programa.</summary>
+    /// <summary>Tema visual do programa.</summary>
     public abstract class Tema
     {
         /// <summary>Tema das barras de comando.</summary>
         public abstract XTPVisualTheme VisualTheme { get; }
     }
 
-    /// <summary>Tema Office 2013: faixa branca e destaque azul.</summary>
+    /// <summary>Tema Office 2013: faixa branca, destaque azul.</summary>
     public class TemaOffice2013 : Tema
     {
         /// <inheritdoc/>
@@ -22,32 +22,24 @@ namespace Garlavel.Controls
     /// <summary>Aplica o tema e mostra as janelas do programa.</summary>
     public static class TemaUtil
     {
-        /// <summary>O tema em uso (Office 2013 até que outro seja aplicado).</summary>
+        /// <summary>O tema em uso (Office 2013 até outro ser aplicado).</summary>
         public static Tema Atual { get; private set; } = new TemaOffice2013();
 
-        /// <summary>Passa a usar o tema do tipo dado e o aplica às barras.</summary>
-        /// <param name="tema">Tipo do tema (derivado de <see cref="Tema"/>).</param>
-        /// <param name="barras">Barras de comando que recebem o tema (pode ser null).</param>
+        /// <summary>Passa a usar o tema do tipo dado (derivado de <see cref="Tema"/>) e o aplica às barras.</summary>
         public static void SetTema(Type tema, AxCommandBars barras)
         {
             Atual = (Tema)Activator.CreateInstance(tema);
-            if (barras != null)
-            {
-                barras.VisualTheme = Atual.VisualTheme;
-            }
+            barras.VisualTheme = Atual.VisualTheme;
         }
 
-        /// <summary>Mostra uma janela filha MDI (o MdiParent já vem definido).</summary>
-        /// <param name="form">A janela.</param>
+        /// <summary>Mostra e ativa uma janela filha MDI (com MdiParent já definido).</summary>
         public static void Show(Form form)
         {
             form.Show();
             form.Activate();
         }
 
-        /// <summary>Mostra uma janela de diálogo sobre a dona e devolve a resposta.</summary>
-        /// <param name="form">O diálogo.</param>
-        /// <param name="owner">A janela dona.</param>
+        /// <summary>Mostra um diálogo sobre a janela dona e devolve a resposta.</summary>
         public static DialogResult ShowDialog(Form form, IWin32Window owner)
         {
             return form.ShowDialog(owner);

@@ -71,7 +71,7 @@ namespace Garlavel.Paginas
             {
                 fEmitente = Campo(u, "RAZAO_SOCIAL");
                 fEmitenteLinhas.Add("CNPJ: " + Formatar(Campo(u, "CNPJ"), @"00\.000\.000\/0000\-00", 14) + "    IE: " + Campo(u, "IE"));
-                fEmitenteLinhas.Add(Campo(u, "ENDERECO") + ", " + Campo(u, "NUMERO") + " - " + Campo(u, "BAIRRO"));
+                fEmitenteLinhas.Add(Campo(u, "ENDERECO") + ", " + Campo(u, "NUMERO_ENDERECO") + " - " + Campo(u, "BAIRRO"));
                 fEmitenteLinhas.Add(Campo(u, "CIDADE") + " - " + Campo(u, "UF") + "    CEP: " + Formatar(Campo(u, "CEP"), @"00000\-000", 8));
                 fEmitenteLinhas.Add("Fone: " + Campo(u, "FONE"));
                 ufCarga = ufCarga ?? Campo(u, "UF");

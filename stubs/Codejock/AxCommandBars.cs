@@ -1,5 +1,5 @@
-// Stand-in for the Codejock ActiveX control suite (AxXtremeCommandBars.AxCommandBars), which needs COM and is
-// not available under Mono. Written from the program's calls; the bars are Windows Forms strips and panels
+// Stands in for the Codejock ActiveX control suite (AxXtremeCommandBars.AxCommandBars), which needs COM and
+// cannot run under Mono. Written from the program's calls: the bars are Windows Forms strips and panels
 // docked on the form the control is attached to.
 using System;
 using System.Collections.Generic;
@@ -12,39 +12,39 @@ using StatusBar = XtremeCommandBars.StatusBar;
 
 namespace AxXtremeCommandBars
 {
-    /// <summary>Dados do evento Execute: o controle acionado.</summary>
+    /// <summary>Dados do evento Execute.</summary>
     public class _DCommandBarsEvents_ExecuteEvent
     {
         /// <summary>O controle acionado.</summary>
         public CommandBarControl control;
 
-        /// <summary>Cria os dados do evento.</summary>
+        /// <summary>Cria os dados.</summary>
         public _DCommandBarsEvents_ExecuteEvent(CommandBarControl control)
         {
             this.control = control;
         }
     }
 
-    /// <summary>Dados do evento PaneClick: o painel clicado.</summary>
+    /// <summary>Dados do evento PaneClick.</summary>
     public class _DCommandBarsEvents_PaneClickEvent
     {
         /// <summary>O painel clicado.</summary>
         public StatusBarPane pane;
 
-        /// <summary>Cria os dados do evento.</summary>
+        /// <summary>Cria os dados.</summary>
         public _DCommandBarsEvents_PaneClickEvent(StatusBarPane pane)
         {
             this.pane = pane;
         }
     }
 
-    /// <summary>Dados do evento ResizeClient: a área do formulário que as barras deixam livre.</summary>
+    /// <summary>Dados do evento ResizeClient: a área cliente do formulário que as barras deixam livre.</summary>
     public class _DCommandBarsEvents_ResizeClientEvent
     {
-        /// <summary>Limites da área livre, em coordenadas da área cliente do formulário.</summary>
+        /// <summary>Limites da área livre.</summary>
         public int left, top, right, bottom;
 
-        /// <summary>Cria os dados do evento.</summary>
+        /// <summary>Cria os dados.</summary>
         public _DCommandBarsEvents_ResizeClientEvent(int left, int top, int right, int bottom)
         {
             this.left = left;
@@ -54,20 +54,20 @@ namespace AxXtremeCommandBars
         }
     }
 
-    /// <summary>Trata o evento Execute.</summary>
+    /// <summary>Trata Execute.</summary>
     public delegate void _DCommandBarsEvents_ExecuteEventHandler(object sender, _DCommandBarsEvents_ExecuteEvent e);
-    /// <summary>Trata o evento PaneClick.</summary>
+    /// <summary>Trata PaneClick.</summary>
     public delegate void _DCommandBarsEvents_PaneClickEventHandler(object sender, _DCommandBarsEvents_PaneClickEvent e);
-    /// <summary>Trata o evento ResizeClient.</summary>
+    /// <summary>Trata ResizeClient.</summary>
     public delegate void _DCommandBarsEvents_ResizeClientEventHandler(object sender, _DCommandBarsEvents_ResizeClientEvent e);
 
     /// <summary>
     /// Barras de comando de um formulário: faixa de opções, barras de ferramentas, barra de aviso, abas das
-    /// janelas MDI e barra de status. O controle em si fica oculto; as barras vão para o formulário anexado.
+    /// janelas MDI e barra de status. O controle fica oculto; as barras vão para o formulário anexado.
     /// </summary>
     public class AxCommandBars : Control, ISupportInitialize
     {
-        /// <summary>Uma barra no formulário: ordem de empilhamento (menor = mais externa) e visibilidade pedida.</summary>
+        /// <summary>Barra no formulário: ordem (0 faixa, 1 aviso, 2 abas, 3 ferramentas, 4 status) e visibilidade pedida.</summary>
         private class Barra
         {
             internal Control Controle;
@@ -85,7 +85,7 @@ namespace AxXtremeCommandBars
         private MdiClient mdi;
         private ToolStrip abasMdi;
         private XTPVisualTheme tema;
-        private bool avisando;
+        private bool avisando, mostrarAbas;
 
         /// <summary>Cria o controle (oculto).</summary>
         public AxCommandBars()
@@ -99,29 +99,21 @@ namespace AxXtremeCommandBars
         public CommandBarsOptions Options { get; } = new CommandBarsOptions();
         /// <summary>Contexto das dicas; null até AttachToWindow.</summary>
         public ToolTipContext ToolTipContext { get; private set; }
-        /// <summary>Imagens dos ícones, pela chave = id (texto).</summary>
+        /// <summary>Imagens dos ícones (chave = id).</summary>
         public ImageList Icons { get; set; }
-        /// <summary>Barra de status (criada no primeiro uso, oculta).</summary>
+        /// <summary>Barra de status (criada oculta no primeiro uso).</summary>
         public StatusBar StatusBar => status ?? (status = new StatusBar(this));
-        /// <summary>Barra de aviso (criada no primeiro uso, oculta).</summary>
+        /// <summary>Barra de aviso (criada oculta no primeiro uso).</summary>
         public MessageBar MessageBar => mensagem ?? (mensagem = new MessageBar(this));
 
         /// <summary>Tema visual.</summary>
-        public XTPVisualTheme VisualTheme
-        {
-            get => tema;
-            set
-            {
-                tema = value;
-                AplicarTema();
-            }
-        }
+        public XTPVisualTheme VisualTheme { get => tema; set { tema = value; AplicarTema(); } }
 
         /// <summary>Um controle clicável foi acionado.</summary>
         public event _DCommandBarsEvents_ExecuteEventHandler Execute;
         /// <summary>Um painel clicável da barra de status foi clicado.</summary>
         public event _DCommandBarsEvents_PaneClickEventHandler PaneClick;
-        /// <summary>A área livre do formulário mudou (leiaute ou tamanho).</summary>
+        /// <summary>A área livre mudou: no leiaute do formulário e logo após AttachToWindow.</summary>
         public event _DCommandBarsEvents_ResizeClientEventHandler ResizeClient;
 
         internal ToolTip Dicas { get; private set; }
@@ -148,7 +140,7 @@ namespace AxXtremeCommandBars
             AvisarArea();
         }
 
-        /// <summary>Cria a faixa de opções no alto do formulário.</summary>
+        /// <summary>Cria a faixa de opções no alto.</summary>
         public RibbonBar AddRibbonBar(string name)
         {
             ribbon = new RibbonBar(this);
@@ -164,7 +156,7 @@ namespace AxXtremeCommandBars
                 Name = name, AutoSize = false, Height = 27, RenderMode = ToolStripRenderMode.System, ShowItemToolTips = true,
                 Dock = position == XTPBarPosition.xtpBarBottom ? DockStyle.Bottom : DockStyle.Top
             };
-            var barra = new CommandBar(this, null) { Visual = faixa };
+            var barra = new CommandBar(this) { Visual = faixa };
             barra.AoAdicionar = c => CriarItem(faixa.Items, -1, c, false);
             AdicionarBarra(faixa, 3, true);
             return barra;
@@ -173,22 +165,23 @@ namespace AxXtremeCommandBars
         /// <summary>Cria uma barra solta (página do menu do sistema).</summary>
         public CommandBar CreateCommandBar(string className)
         {
-            return new CommandBar(this, className);
+            return new CommandBar(this);
         }
 
-        /// <summary>Cria um controle especial: CXTPControlMarkupLabel, CXTPControlHyperlink, CXTPControlBitmap, CXTPRibbonControlSystemPopupBarListCaption.</summary>
+        /// <summary>Cria um controle especial: CXTPControlMarkupLabel, CXTPControlHyperlink, CXTPControlBitmap ou
+        /// CXTPRibbonControlSystemPopupBarListCaption.</summary>
         public CommandBarControl CreateCommandBarControl(string className)
         {
             return new CommandBarControl(this, XTPControlType.xtpControlLabel, className);
         }
 
-        /// <summary>O primeiro controle com o identificador dado, ou null.</summary>
+        /// <summary>O primeiro controle com o id, ou null.</summary>
         public CommandBarControl FindControl(int id)
         {
             return registro.Find(c => c.Id == id);
         }
 
-        /// <summary>Indica a área MDI do formulário (para as abas das janelas).</summary>
+        /// <summary>Indica a área MDI do formulário.</summary>
         public void SetMDIClient(int hWnd)
         {
             mdi = FromHandle(new IntPtr(hWnd)) as MdiClient;
@@ -197,15 +190,15 @@ namespace AxXtremeCommandBars
         /// <summary>Mostra as janelas MDI abertas como abas abaixo da faixa; a aba ativa a janela.</summary>
         public void ShowTabWorkspace(bool show)
         {
+            mostrarAbas = show;
             if (abasMdi == null && mdi != null)
             {
                 abasMdi = new ToolStrip
                 {
                     AutoSize = false, Height = 26, GripStyle = ToolStripGripStyle.Hidden, RenderMode = ToolStripRenderMode.System,
-                    Dock = DockStyle.Top, CanOverflow = false, Visible = false
+                    Dock = DockStyle.Top, CanOverflow = false
                 };
                 AdicionarBarra(abasMdi, 2, false);
-                filhos.AddRange(mdi.Controls.OfType<Form>());
                 mdi.ControlAdded += (s, e) =>
                 {
                     if (e.Control is Form filho && !filhos.Contains(filho))
@@ -224,7 +217,6 @@ namespace AxXtremeCommandBars
             }
             if (abasMdi != null)
             {
-                abasMdi.Tag = show;
                 AtualizarAbas();
             }
         }
@@ -238,31 +230,23 @@ namespace AxXtremeCommandBars
                 aba.Click += (s, e) => filho.Activate();
                 abasMdi.Items.Add(aba);
             }
-            MudarVisibilidade(abasMdi, (bool)abasMdi.Tag && filhos.Count > 0);
+            MudarVisibilidade(abasMdi, mostrarAbas && filhos.Count > 0);
         }
 
-        /// <summary>O formulário anexado; sem AttachToWindow, o formulário onde o controle está.</summary>
-        private Form Hospedeiro()
+        internal void AdicionarBarra(Control controle, int ordem, bool visivel)
         {
             if (hospedeiro == null)
             {
                 AttachToWindow(FindForm().Handle.ToInt32());
             }
-            return hospedeiro;
-        }
-
-        /// <summary>Põe uma barra no formulário, empilhada pela ordem (0 = faixa, 1 = aviso, 2 = abas, 3 = ferramentas, 4 = status).</summary>
-        internal void AdicionarBarra(Control controle, int ordem, bool visivel)
-        {
-            var form = Hospedeiro();
             barras.Add(new Barra { Controle = controle, Ordem = ordem, Visivel = visivel });
             controle.Visible = visivel;
-            form.Controls.Add(controle);
+            hospedeiro.Controls.Add(controle);
             // O último filho encaixa primeiro (mais externo): as barras vão para o fim, a faixa por último,
             // e a área MDI (Fill) fica antes de todas.
             foreach (var b in barras.OrderByDescending(b => b.Ordem))
             {
-                form.Controls.SetChildIndex(b.Controle, form.Controls.Count - 1);
+                hospedeiro.Controls.SetChildIndex(b.Controle, hospedeiro.Controls.Count - 1);
             }
             AplicarTema();
         }
@@ -279,9 +263,9 @@ namespace AxXtremeCommandBars
             AvisarArea();
         }
 
-        /// <summary>Avisa (ResizeClient) a área do formulário fora das barras visíveis.</summary>
         private void AvisarArea()
         {
+            // Pelas alturas das barras visíveis: o evento Layout vem antes do encaixe.
             if (avisando || hospedeiro == null || hospedeiro.IsDisposed || ResizeClient == null)
             {
                 return;
@@ -327,7 +311,6 @@ namespace AxXtremeCommandBars
             }
         }
 
-        /// <summary>A imagem do ícone, ou null (sem imagens).</summary>
         internal Image Icone(int id)
         {
             return Icons != null && Icons.Images.ContainsKey(id.ToString()) ? Icons.Images[id.ToString()] : null;
@@ -348,10 +331,6 @@ namespace AxXtremeCommandBars
             PaneClick?.Invoke(this, new _DCommandBarsEvents_PaneClickEvent(painel));
         }
 
-        /// <summary>
-        /// Cria o item de ToolStrip de um controle (botão, rótulo, menu suspenso; em menu, itens de menu), com
-        /// um separador antes para BeginGroup, na posição dada (-1 = no fim).
-        /// </summary>
         internal ToolStripItem CriarItem(ToolStripItemCollection itens, int posicao, CommandBarControl c, bool emMenu)
         {
             ToolStripItem item;
@@ -370,16 +349,8 @@ namespace AxXtremeCommandBars
             }
             item.AutoToolTip = false;
             c.Separador = new ToolStripSeparator();
-            if (posicao < 0)
-            {
-                itens.Add(c.Separador);
-                itens.Add(item);
-            }
-            else
-            {
-                itens.Insert(posicao, item);
-                itens.Insert(posicao, c.Separador);
-            }
+            itens.Insert(posicao < 0 ? itens.Count : posicao, c.Separador);
+            itens.Insert(itens.IndexOf(c.Separador) + 1, item);
             c.Visual = item;
             c.Aplicar();
             return item;

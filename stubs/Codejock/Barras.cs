@@ -1,5 +1,5 @@
-// Stand-in for the Codejock ActiveX control suite (Xtreme CommandBars), which needs COM and is not available
-// under Mono. Written from the program's calls: status bar, message bar, options and the markup texts.
+// Stands in for the Codejock ActiveX control suite (Xtreme CommandBars: status bar, message bar, options),
+// which needs COM and cannot run under Mono. Written from the program's calls.
 using System.Collections.Generic;
 using System.Drawing;
 using System.Net;
@@ -10,14 +10,13 @@ using AxXtremeCommandBars;
 
 namespace XtremeCommandBars
 {
-    /// <summary>Barra de status no pé do formulário, com painéis.</summary>
+    /// <summary>Barra de status no pé do formulário.</summary>
     public class StatusBar
     {
         private readonly AxCommandBars dono;
         internal readonly StatusStrip Faixa = new StatusStrip
         {
-            Dock = DockStyle.Bottom, AutoSize = false, Height = 24, SizingGrip = false, ShowItemToolTips = true,
-            RenderMode = ToolStripRenderMode.System, Visible = false
+            Dock = DockStyle.Bottom, AutoSize = false, Height = 24, SizingGrip = false, ShowItemToolTips = true, RenderMode = ToolStripRenderMode.System
         };
 
         internal StatusBar(AxCommandBars dono)
@@ -28,38 +27,38 @@ namespace XtremeCommandBars
 
         /// <summary>Visível (começa oculta).</summary>
         public bool Visible { get => dono.Visivel(Faixa); set => dono.MudarVisibilidade(Faixa, value); }
-        /// <summary>Estilo das dicas dos painéis.</summary>
+        /// <summary>Estilo das dicas.</summary>
         public ToolTipContext ToolTipContext { get; } = new ToolTipContext();
 
-        /// <summary>Acrescenta um painel com o identificador dado.</summary>
+        /// <summary>Acrescenta um painel.</summary>
         public StatusBarPane AddPane(int id)
         {
-            var painel = new StatusBarPane(dono, id);
+            var painel = new StatusBarPane(id);
+            painel.Rotulo.Click += (s, e) =>
+            {
+                if (painel.Button)
+                {
+                    dono.DispararPaneClick(painel);
+                }
+            };
             Faixa.Items.Add(painel.Rotulo);
             return painel;
         }
     }
 
-    /// <summary>Um painel da barra de status; com <see cref="Button"/> ele é clicável (evento PaneClick).</summary>
+    /// <summary>Painel da barra de status; com <see cref="Button"/> é clicável (evento PaneClick).</summary>
     public class StatusBarPane
     {
         private string texto = "", dica = "";
         private bool botao;
-        internal readonly ToolStripStatusLabel Rotulo = new ToolStripStatusLabel { AutoToolTip = false, Padding = new Padding(6, 0, 6, 0) };
+        internal readonly ToolStripStatusLabel Rotulo = new ToolStripStatusLabel { AutoToolTip = false, Padding = new Padding(6, 0, 6, 0), LinkBehavior = LinkBehavior.HoverUnderline };
 
-        internal StatusBarPane(AxCommandBars dono, int id)
+        internal StatusBarPane(int id)
         {
             Id = id;
-            Rotulo.Click += (s, e) =>
-            {
-                if (botao)
-                {
-                    dono.DispararPaneClick(this);
-                }
-            };
         }
 
-        /// <summary>Identificador.</summary>
+        /// <summary>Id do painel.</summary>
         public int Id { get; }
         /// <summary>Texto.</summary>
         public string Text { get => texto; set { texto = value ?? ""; Aplicar(); } }
@@ -70,11 +69,10 @@ namespace XtremeCommandBars
 
         private void Aplicar()
         {
-            // Sem ícones, um painel clicável sem texto mostra a dica, para que haja onde clicar.
+            // Sem ícones, um painel clicável sem texto mostra a dica, para haver onde clicar.
             Rotulo.Text = texto == "" && botao ? dica : texto;
             Rotulo.ToolTipText = dica;
             Rotulo.IsLink = botao;
-            Rotulo.LinkBehavior = LinkBehavior.HoverUnderline;
         }
     }
 
@@ -82,7 +80,7 @@ namespace XtremeCommandBars
     public class MessageBar
     {
         private readonly AxCommandBars dono;
-        private readonly Panel painel = new Panel { Dock = DockStyle.Top, Height = 30, BackColor = Color.FromArgb(255, 242, 157), Visible = false };
+        private readonly Panel painel = new Panel { Dock = DockStyle.Top, Height = 30, BackColor = Color.FromArgb(255, 242, 157) };
         private string mensagem = "";
 
         internal MessageBar(AxCommandBars dono)
@@ -106,30 +104,26 @@ namespace XtremeCommandBars
                 foreach (var linha in Marcacao.Interpretar(mensagem))
                 {
                     var rotulo = new Label { Text = linha.Texto, ForeColor = linha.Cor, AutoSize = true, UseMnemonic = false };
-                    if (linha.Negrito)
-                    {
-                        rotulo.Font = new Font(rotulo.Font, FontStyle.Bold);
-                    }
+                    rotulo.Font = new Font(rotulo.Font, linha.Negrito ? FontStyle.Bold : FontStyle.Regular);
                     rotulo.Location = new Point(x, (painel.Height - rotulo.PreferredHeight) / 2);
                     x += rotulo.PreferredWidth + 10;
                     painel.Controls.Add(rotulo);
                 }
-                var fechar = new Label { Text = "\u00D7", AutoSize = true, Anchor = AnchorStyles.Top | AnchorStyles.Right, Cursor = Cursors.Hand };
-                fechar.Location = new Point(painel.Width - 20, 7);
+                var fechar = new Label { Text = "\u00D7", AutoSize = true, Anchor = AnchorStyles.Top | AnchorStyles.Right, Location = new Point(painel.Width - 20, 7) };
                 fechar.Click += (s, e) => Visible = false;
                 painel.Controls.Add(fechar);
             }
         }
     }
 
-    /// <summary>Contexto das dicas (estilo).</summary>
+    /// <summary>Contexto das dicas.</summary>
     public class ToolTipContext
     {
         /// <summary>Estilo das dicas.</summary>
         public XTPToolTipStyle Style { get; set; }
     }
 
-    /// <summary>Opções das barras de comando.</summary>
+    /// <summary>Opções das barras (guardadas; as teclas de acesso seguem o Windows Forms).</summary>
     public class CommandBarsOptions
     {
         /// <summary>Quando sublinhar as teclas de acesso.</summary>
@@ -139,12 +133,12 @@ namespace XtremeCommandBars
     }
 
     /// <summary>
-    /// Lê a marcação (parecida com XAML) dos rótulos e da barra de aviso: cada TextBlock e cada LineBreak
-    /// fecham uma linha; FontWeight='Bold' ou Bold dão negrito; Foreground dá a cor; as demais marcas somem.
+    /// Lê a marcação (parecida com XAML) dos rótulos e da barra de aviso: o fim de cada TextBlock e cada
+    /// LineBreak fecham uma linha; FontWeight='Bold' ou Bold dão negrito; Foreground dá a cor; as outras marcas somem.
     /// </summary>
     internal static class Marcacao
     {
-        /// <summary>Uma linha de texto com seu estilo.</summary>
+        /// <summary>Linha de texto com seu estilo.</summary>
         internal class Linha
         {
             internal string Texto;
@@ -152,24 +146,19 @@ namespace XtremeCommandBars
             internal Color Cor;
         }
 
-        private static readonly Regex Partes = new Regex(@"<(/?)(\w+)([^>]*?)(/?)>|[^<]+");
+        private static readonly Regex Partes = new Regex(@"<(/?)(\w+)([^>]*?)/?>|[^<]+");
         private static readonly Regex Cor = new Regex(@"Foreground\s*=\s*['""](\w+)['""]");
 
-        /// <summary>As linhas do texto, sem as marcas.</summary>
         internal static List<Linha> Interpretar(string marcacao)
         {
             var linhas = new List<Linha>();
             var atual = new StringBuilder();
             bool negrito = false, emBloco = false;
             Color cor = SystemColors.ControlText;
-            void Fechar()
-            {
-                linhas.Add(new Linha { Texto = atual.ToString().Trim(), Negrito = negrito, Cor = cor });
-                atual.Clear();
-            }
             foreach (Match parte in Partes.Matches(marcacao ?? ""))
             {
                 string nome = parte.Groups[2].Value, atributos = parte.Groups[3].Value;
+                bool fim = nome == "TextBlock" && parte.Groups[1].Value == "/";
                 if (nome == "")
                 {
                     if (emBloco || parte.Value.Trim() != "")
@@ -177,31 +166,25 @@ namespace XtremeCommandBars
                         atual.Append(WebUtility.HtmlDecode(parte.Value));
                     }
                 }
-                else if (nome == "LineBreak")
+                else if (nome == "LineBreak" || fim)
                 {
-                    Fechar();
-                }
-                else if (nome == "TextBlock" && parte.Groups[1].Value == "/")
-                {
-                    Fechar();
-                    emBloco = negrito = false;
-                    cor = SystemColors.ControlText;
+                    linhas.Add(new Linha { Texto = atual.ToString().Trim(), Negrito = negrito, Cor = cor });
+                    atual.Clear();
                 }
                 else if (parte.Groups[1].Value == "")
                 {
                     emBloco |= nome == "TextBlock";
                     negrito |= nome == "Bold" || atributos.Contains("Bold");
                     var m = Cor.Match(atributos);
-                    if (m.Success)
-                    {
-                        cor = Color.FromName(m.Groups[1].Value);
-                    }
+                    cor = m.Success ? Color.FromName(m.Groups[1].Value) : cor;
+                }
+                if (fim)
+                {
+                    emBloco = negrito = false;
+                    cor = SystemColors.ControlText;
                 }
             }
-            if (atual.ToString().Trim() != "")
-            {
-                Fechar();
-            }
+            linhas.Add(new Linha { Texto = atual.ToString().Trim(), Cor = cor });
             while (linhas.Count > 0 && linhas[linhas.Count - 1].Texto == "")
             {
                 linhas.RemoveAt(linhas.Count - 1);

@@ -1,5 +1,5 @@
-// Stand-in for the Codejock ActiveX control suite (Xtreme CommandBars), which needs COM and is not available
-// under Mono. Written from the program's calls: controls, their collections and plain command bars.
+// Stands in for the Codejock ActiveX control suite (Xtreme CommandBars: enums, controls, control lists and
+// command bars), which needs COM and cannot run under Mono. Written from the program's calls.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -7,15 +7,98 @@ using AxXtremeCommandBars;
 
 namespace XtremeCommandBars
 {
+    /// <summary>Tipos de controle de uma barra de comandos.</summary>
+    public enum XTPControlType
+    {
+        /// <summary>Botão comum.</summary>
+        xtpControlButton = 1,
+        /// <summary>Menu suspenso.</summary>
+        xtpControlPopup = 2,
+        /// <summary>Botão com menu suspenso ou página.</summary>
+        xtpControlButtonPopup = 3,
+        /// <summary>Rótulo (texto sem clique).</summary>
+        xtpControlLabel = 8
+    }
+
+    /// <summary>Posição de uma barra no formulário.</summary>
+    public enum XTPBarPosition
+    {
+        /// <summary>No alto.</summary>
+        xtpBarTop = 0,
+        /// <summary>Embaixo.</summary>
+        xtpBarBottom = 1
+    }
+
+    /// <summary>Opções de encaixe de uma barra.</summary>
+    public enum XTPToolBarFlags
+    {
+        /// <summary>A barra ocupa toda a largura.</summary>
+        xtpFlagStretched = 256
+    }
+
+    /// <summary>Quais controles atendem às teclas de acesso (Alt).</summary>
+    public enum XTPKeyboardCuesUse
+    {
+        /// <summary>Nenhum.</summary>
+        xtpKeyboardCuesUseNone = 0,
+        /// <summary>Todos.</summary>
+        xtpKeyboardCuesUseAll = 3
+    }
+
+    /// <summary>Quando sublinhar as teclas de acesso.</summary>
+    public enum XTPKeyboardCuesShow
+    {
+        /// <summary>Como o sistema.</summary>
+        xtpKeyboardCuesShowWindowsDefault = 0,
+        /// <summary>Nunca.</summary>
+        xtpKeyboardCuesShowNever = 3
+    }
+
+    /// <summary>Estilo de desenho de um controle.</summary>
+    public enum XTPButtonStyle
+    {
+        /// <summary>Conforme a barra.</summary>
+        xtpButtonAutomatic = 0,
+        /// <summary>Só o texto, como título.</summary>
+        xtpButtonCaption = 1,
+        /// <summary>Ícone e texto.</summary>
+        xtpButtonIconAndCaption = 3
+    }
+
+    /// <summary>Estilo das dicas (tooltips).</summary>
+    public enum XTPToolTipStyle
+    {
+        /// <summary>Padrão.</summary>
+        xtpToolTipStandard = 0,
+        /// <summary>Office 2013.</summary>
+        xtpToolTipOffice2013 = 12
+    }
+
+    /// <summary>Tema visual das barras.</summary>
+    public enum XTPVisualTheme
+    {
+        /// <summary>Cores do sistema.</summary>
+        xtpThemeOffice2000 = 0,
+        /// <summary>Office 2013: faixa branca, destaque azul.</summary>
+        xtpThemeOffice2013 = 23
+    }
+
     /// <summary>
-    /// Um controle de uma barra (botão, rótulo, menu, página). Guarda o estado e o repassa ao visual do
-    /// Windows Forms que o desenha (ToolStripItem ou Control), quando já existe.
+    /// Controle de uma barra (botão, rótulo, menu, página). Guarda o estado e o repassa ao visual do Windows
+    /// Forms que o desenha (ToolStripItem ou Control), quando já existe.
     /// </summary>
     public class CommandBarControl
     {
         private string caption = "", tooltip = "", descricao = "";
         private bool enabled = true, visible = true, marcado, grupo;
-        private int largura;
+        private int largura, icone;
+        private XTPButtonStyle estilo;
+        internal readonly AxCommandBars Dono;
+        internal readonly XTPControlType Tipo;
+        internal readonly string Classe;
+        internal object Visual;
+        internal ToolStripSeparator Separador;
+        internal Action Reorganizar;
 
         internal CommandBarControl(AxCommandBars dono, XTPControlType tipo, string classe)
         {
@@ -24,23 +107,9 @@ namespace XtremeCommandBars
             Classe = classe;
         }
 
-        internal readonly AxCommandBars Dono;
-        internal readonly XTPControlType Tipo;
-        /// <summary>Nome da classe Codejock (CreateCommandBarControl) ou null.</summary>
-        internal readonly string Classe;
-        /// <summary>ToolStripItem ou Control que desenha o controle; null enquanto não montado.</summary>
-        internal object Visual;
-        /// <summary>Separador antes do item (BeginGroup).</summary>
-        internal ToolStripSeparator Separador;
-        /// <summary>Chamado quando a largura muda (grupos da faixa de opções).</summary>
-        internal Action Reorganizar;
-
-        /// <summary>Identificador do comando (o que Execute informa).</summary>
+        /// <summary>Id do comando (o que Execute informa).</summary>
         public int Id { get; set; }
-        /// <summary>Ícone; 0 usa o do Id.</summary>
-        public int IconId { get => icone; set { icone = value; Aplicar(); } }
-        private int icone;
-        /// <summary>Texto (ou marcação, nos rótulos de marcação).</summary>
+        /// <summary>Texto (nos rótulos de marcação, a marcação).</summary>
         public string Caption { get => caption; set { caption = value ?? ""; Aplicar(); } }
         /// <summary>Dica.</summary>
         public string TooltipText { get => tooltip; set { tooltip = value ?? ""; Aplicar(); } }
@@ -50,22 +119,22 @@ namespace XtremeCommandBars
         public bool Enabled { get => enabled; set { enabled = value; Aplicar(); } }
         /// <summary>Visível.</summary>
         public bool Visible { get => visible; set { visible = value; Aplicar(); } }
-        /// <summary>Marcado (botão pressionado).</summary>
+        /// <summary>Marcado (pressionado).</summary>
         public bool Checked { get => marcado; set { marcado = value; Aplicar(); } }
-        /// <summary>Começa um grupo: separador antes.</summary>
+        /// <summary>Começa um grupo (separador antes).</summary>
         public bool BeginGroup { get => grupo; set { grupo = value; Aplicar(); } }
-        /// <summary>Item padrão (desenhado em negrito).</summary>
+        /// <summary>Item padrão (título, em negrito).</summary>
         public bool DefaultItem { get; set; }
         /// <summary>Estilo de desenho.</summary>
         public XTPButtonStyle Style { get => estilo; set { estilo = value; Aplicar(); } }
-        private XTPButtonStyle estilo;
-        /// <summary>Largura fixa; 0 = conforme o texto.</summary>
+        /// <summary>Ícone; 0 = o do Id.</summary>
+        public int IconId { get => icone; set { icone = value; Aplicar(); } }
+        /// <summary>Largura fixa; 0 = pelo texto.</summary>
         public int Width { get => largura; set { largura = value; Reorganizar?.Invoke(); } }
 
-        /// <summary>Texto da dica: a dica, ou a descrição.</summary>
         internal string Dica => tooltip != "" ? tooltip : descricao;
+        internal System.Drawing.Image Imagem => Dono.Icone(icone != 0 ? icone : Id);
 
-        /// <summary>Repassa o estado ao visual.</summary>
         internal void Aplicar()
         {
             if (Separador != null)
@@ -78,7 +147,7 @@ namespace XtremeCommandBars
                 item.ToolTipText = Dica;
                 item.Enabled = enabled;
                 item.Visible = visible;
-                item.Image = Dono.Icone(icone != 0 ? icone : Id);
+                item.Image = Imagem;
                 item.DisplayStyle = item.Image != null && estilo == XTPButtonStyle.xtpButtonAutomatic
                     ? ToolStripItemDisplayStyle.Image : ToolStripItemDisplayStyle.ImageAndText;
                 if (item is ToolStripButton botao)
@@ -109,10 +178,10 @@ namespace XtremeCommandBars
         {
         }
 
-        /// <summary>A barra aberta pelo controle; os itens dela viram itens do menu suspenso.</summary>
+        /// <summary>A barra que o controle abre; seus controles viram itens do menu suspenso.</summary>
         public CommandBar CommandBar
         {
-            get => barra ?? (barra = new CommandBar(Dono, null)
+            get => barra ?? (barra = new CommandBar(Dono)
             {
                 AoAdicionar = c =>
                 {
@@ -139,25 +208,18 @@ namespace XtremeCommandBars
             this.aoAdicionar = aoAdicionar;
         }
 
-        /// <summary>Cria e acrescenta um controle; tipos popup dão um <see cref="CommandBarPopup"/>.</summary>
-        /// <param name="type">Tipo.</param>
-        /// <param name="id">Identificador.</param>
-        /// <param name="caption">Texto.</param>
-        /// <param name="before">Ignorado: o programa sempre acrescenta no fim.</param>
-        /// <param name="temporary">Ignorado.</param>
+        /// <summary>Cria e acrescenta um controle (tipos popup dão <see cref="CommandBarPopup"/>). before e
+        /// temporary são ignorados: o programa sempre acrescenta no fim.</summary>
         public CommandBarControl Add(XTPControlType type, int id, string caption, object before, object temporary)
         {
-            CommandBarControl controle = type == XTPControlType.xtpControlPopup || type == XTPControlType.xtpControlButtonPopup
-                ? new CommandBarPopup(dono, type)
-                : new CommandBarControl(dono, type, null);
+            var controle = type == XTPControlType.xtpControlPopup || type == XTPControlType.xtpControlButtonPopup
+                ? new CommandBarPopup(dono, type) : new CommandBarControl(dono, type, null);
             controle.Id = id;
             controle.Caption = caption;
             return AddControl(controle, before);
         }
 
-        /// <summary>Acrescenta um controle já criado (CreateCommandBarControl).</summary>
-        /// <param name="control">Controle.</param>
-        /// <param name="before">Ignorado.</param>
+        /// <summary>Acrescenta um controle já criado (before é ignorado).</summary>
         public CommandBarControl AddControl(CommandBarControl control, object before)
         {
             Lista.Add(control);
@@ -167,30 +229,26 @@ namespace XtremeCommandBars
         }
     }
 
-    /// <summary>Uma barra de comandos: barra de ferramentas, menu suspenso ou página do menu do sistema.</summary>
+    /// <summary>Barra de comandos: barra de ferramentas, menu suspenso ou página do menu do sistema.</summary>
     public class CommandBar
     {
         private bool alca = true;
-
-        internal CommandBar(AxCommandBars dono, string classe)
-        {
-            Dono = dono;
-            Classe = classe;
-            Controls = new CommandBarControls(dono, c => AoAdicionar?.Invoke(c));
-        }
-
         internal readonly AxCommandBars Dono;
-        internal readonly string Classe;
-        /// <summary>Monta o visual de cada controle acrescentado.</summary>
         internal Action<CommandBarControl> AoAdicionar;
         internal int TamanhoIcone = 16;
-        /// <summary>Visual da barra (ToolStrip ou Panel), quando ela fica no formulário.</summary>
         internal Control Visual;
+
+        internal CommandBar(AxCommandBars dono)
+        {
+            Dono = dono;
+            Controls = new CommandBarControls(dono, c => AoAdicionar?.Invoke(c));
+        }
 
         /// <summary>Controles da barra.</summary>
         public CommandBarControls Controls { get; }
         /// <summary>Largura (páginas do menu do sistema).</summary>
         public int Width { get; set; }
+
         /// <summary>Mostra a alça de arrastar.</summary>
         public bool ShowGripper
         {
@@ -205,7 +263,7 @@ namespace XtremeCommandBars
             }
         }
 
-        /// <summary>Tamanho dos ícones; define a altura das linhas do menu.</summary>
+        /// <summary>Tamanho dos ícones; dá a altura das linhas do menu.</summary>
         public void SetIconSize(int width, int height)
         {
             TamanhoIcone = height;

@@ -1,5 +1,5 @@
-// Stand-in for the Codejock ActiveX control suite (Xtreme SuiteControls: push button and tab control), which
-// needs COM and is not available under Mono. Written from the program's calls.
+// Stands in for the Codejock ActiveX control suite (Xtreme SuiteControls: push button and tab control), which
+// needs COM and cannot run under Mono. Written from the program's calls.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -27,17 +27,16 @@ namespace AxXtremeSuiteControls
         /// <summary>O botão foi clicado.</summary>
         public event EventHandler ClickEvent;
 
-        /// <summary>Início da inicialização do designer.</summary>
+        /// <summary>Nada a fazer.</summary>
         public void BeginInit()
         {
         }
 
-        /// <summary>Fim da inicialização do designer.</summary>
+        /// <summary>Nada a fazer.</summary>
         public void EndInit()
         {
         }
 
-        /// <inheritdoc/>
         protected override void OnClick(EventArgs e)
         {
             base.OnClick(e);
@@ -46,8 +45,8 @@ namespace AxXtremeSuiteControls
     }
 
     /// <summary>
-    /// Controle de abas. Cada aba mostra um controle irmão (dado pela janela), que o formulário põe sobre a
-    /// área da página (GetClientRect); os das outras abas ficam ocultos.
+    /// Controle de abas. Cada aba mostra um controle irmão (dado pela janela), que o formulário põe sobre a área
+    /// da página (GetClientRect); os das outras abas ficam ocultos.
     /// </summary>
     public class AxTabControl : TabControl, ISupportInitialize
     {
@@ -56,63 +55,44 @@ namespace AxXtremeSuiteControls
         /// <summary>Estado do ActiveX no designer (perdido; aceita null).</summary>
         public AxHost.State OcxState { get; set; }
 
-        /// <summary>Início da inicialização do designer.</summary>
+        /// <summary>Nada a fazer.</summary>
         public void BeginInit()
         {
         }
 
-        /// <summary>Fim da inicialização do designer.</summary>
+        /// <summary>Nada a fazer.</summary>
         public void EndInit()
         {
         }
 
-        /// <summary>Insere uma aba que mostra o controle da janela <paramref name="child"/>.</summary>
-        /// <param name="index">Posição.</param>
-        /// <param name="caption">Título.</param>
-        /// <param name="child">Janela (Handle) do controle da aba.</param>
-        /// <param name="image">Índice da imagem (não há imagens).</param>
+        /// <summary>Insere uma aba que mostra o controle da janela <paramref name="child"/> (não há imagens).</summary>
         public void InsertItem(int index, string caption, int child, int image)
         {
             var pagina = new TabPage(caption);
             TabPages.Insert(index, pagina);
-            var filho = FromHandle(new IntPtr(child));
-            if (filho != null)
-            {
-                filhos[pagina] = filho;
-            }
-            MostrarFilhos();
+            filhos[pagina] = FromHandle(new IntPtr(child));
+            OnSelectedIndexChanged(EventArgs.Empty);
         }
 
-        /// <summary>A aba na posição dada.</summary>
+        /// <summary>A aba da posição.</summary>
         public TabControlItem Item(int index)
         {
-            return new TabControlItem(this, index);
+            return new TabControlItem(GetTabRect(index));
         }
 
         /// <summary>Área da página, em coordenadas do controle.</summary>
         public void GetClientRect(out int left, out int top, out int right, out int bottom)
         {
-            var area = DisplayRectangle;
-            left = area.Left;
-            top = area.Top;
-            right = area.Right;
-            bottom = area.Bottom;
+            new TabControlItem(DisplayRectangle).GetRect(out left, out top, out right, out bottom);
         }
 
-        /// <inheritdoc/>
         protected override void OnSelectedIndexChanged(EventArgs e)
         {
             base.OnSelectedIndexChanged(e);
-            MostrarFilhos();
-        }
-
-        private void MostrarFilhos()
-        {
             foreach (var par in filhos)
             {
-                bool atual = par.Key == SelectedTab;
-                par.Value.Visible = atual;
-                if (atual)
+                par.Value.Visible = par.Key == SelectedTab;
+                if (par.Key == SelectedTab)
                 {
                     par.Value.BringToFront();
                 }
@@ -123,26 +103,23 @@ namespace AxXtremeSuiteControls
 
 namespace XtremeSuiteControls
 {
-    /// <summary>Uma aba do controle de abas.</summary>
+    /// <summary>Aba do controle de abas.</summary>
     public class TabControlItem
     {
-        private readonly TabControl abas;
-        private readonly int indice;
+        private readonly System.Drawing.Rectangle retangulo;
 
-        internal TabControlItem(TabControl abas, int indice)
+        internal TabControlItem(System.Drawing.Rectangle retangulo)
         {
-            this.abas = abas;
-            this.indice = indice;
+            this.retangulo = retangulo;
         }
 
         /// <summary>Retângulo do cabeçalho da aba, em coordenadas do controle.</summary>
         public void GetRect(out int left, out int top, out int right, out int bottom)
         {
-            var r = abas.GetTabRect(indice);
-            left = r.Left;
-            top = r.Top;
-            right = r.Right;
-            bottom = r.Bottom;
+            left = retangulo.Left;
+            top = retangulo.Top;
+            right = retangulo.Right;
+            bottom = retangulo.Bottom;
         }
     }
 }
