@@ -11,6 +11,14 @@ namespace Garlavel.Controls
       private Color fBorderColor = SystemColors.ControlDark;
 
       /// <summary>
+      /// Construtor da classe: a grade mostra só as colunas declaradas pelo designer.
+      /// </summary>
+      public DataGridViewEdit()
+      {
+         AutoGenerateColumns = false;
+      }
+
+      /// <summary>
       /// Cor da borda desenhada em volta da grade.
       /// </summary>
       public Color BorderColor

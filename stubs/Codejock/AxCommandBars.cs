@@ -227,6 +227,7 @@ namespace AxXtremeCommandBars
             foreach (var filho in filhos)
             {
                 var aba = new ToolStripButton(filho.Text) { Checked = filho == hospedeiro.ActiveMdiChild, AutoToolTip = false };
+                aba.Font = new Font(abasMdi.Font, aba.Checked ? FontStyle.Bold : FontStyle.Regular);
                 aba.Click += (s, e) => filho.Activate();
                 abasMdi.Items.Add(aba);
             }

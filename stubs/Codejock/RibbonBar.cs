@@ -252,7 +252,10 @@ namespace XtremeCommandBars
             }
             raiz.Size = new Size(Esquerda + paginas.Max(p => p.Width), alturaTotal);
             mostrar(paginas[0]);
-            menu.Items.Add(new ToolStripControlHost(raiz) { AutoSize = false, Size = raiz.Size, Margin = Padding.Empty, Padding = Padding.Empty });
+            var hospedeiro = new ToolStripControlHost(raiz) { AutoSize = false, Size = raiz.Size, Margin = Padding.Empty, Padding = Padding.Empty };
+            // Sem finalizador: no Mono ele descarta os rótulos fora da thread da interface e derruba a saída.
+            GC.SuppressFinalize(hospedeiro);
+            menu.Items.Add(hospedeiro);
             menu.Show(linha, new Point(botao.Bounds.Left, botao.Bounds.Bottom));
         }
 
