@@ -3,6 +3,7 @@
 set -e
 cd "$(dirname "$0")"
 dotnet build tests/Garlavel.Tests/Garlavel.Tests.csproj -nologo -v q
+export USERPROFILE=${USERPROFILE:-$HOME}
 runner=${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
 set +e
 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" tests/Garlavel.Tests/bin/Debug/net48/Garlavel.Tests.dll -noshadow "$@" | tee /tmp/garlavel-testes.log

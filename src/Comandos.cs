@@ -39,17 +39,6 @@ namespace Garlavel
         const string Versao = ConfiguracaoServico.Versao;
         static readonly CultureInfo Invariante = CultureInfo.InvariantCulture;
 
-        /// <summary>
-        /// Códigos IBGE das unidades da federação.
-        /// </summary>
-        static readonly Dictionary<string, int> CodigosUF = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase)
-        {
-            { "RO", 11 }, { "AC", 12 }, { "AM", 13 }, { "RR", 14 }, { "PA", 15 }, { "AP", 16 }, { "TO", 17 },
-            { "MA", 21 }, { "PI", 22 }, { "CE", 23 }, { "RN", 24 }, { "PB", 25 }, { "PE", 26 }, { "AL", 27 },
-            { "SE", 28 }, { "BA", 29 }, { "MG", 31 }, { "ES", 32 }, { "RJ", 33 }, { "SP", 35 }, { "PR", 41 },
-            { "SC", 42 }, { "RS", 43 }, { "MS", 50 }, { "MT", 51 }, { "GO", 52 }, { "DF", 53 }
-        };
-
         #region Comandos
 
         /// <summary>
@@ -261,11 +250,14 @@ namespace Garlavel
             }
 
             string ufEmitente = Campo(emitente, "UF").ToUpperInvariant();
-            int cUF;
-            if (!CodigosUF.TryGetValue(ufEmitente, out cUF))
+            string municipioEmitente = Campo(emitente, "CODIGO_CIDADE");
+            if (municipioEmitente.Length != 7)
             {
-                throw new InvalidOperationException("UF do emitente inválida: " + ufEmitente);
+                throw new InvalidOperationException("Código IBGE do município do emitente inválido: " + municipioEmitente);
             }
+
+            // Os dois primeiros dígitos do código IBGE do município são o código da UF.
+            int cUF = Int32.Parse(municipioEmitente.Substring(0, 2));
 
             DateTime emissao = DateTime.Now;
             string cnpj = StringUtil.SomenteNumeros(Campo(emitente, "CNPJ"));
@@ -297,7 +289,7 @@ namespace Garlavel
             Adicionar(ide, "UFIni", ufEmitente);
             Adicionar(ide, "UFFim", (registro.UFDescarga ?? "").ToUpperInvariant());
             XmlElement carrega = Adicionar(ide, "infMunCarrega");
-            Adicionar(carrega, "cMunCarrega", Campo(emitente, "CODIGO_CIDADE"));
+            Adicionar(carrega, "cMunCarrega", municipioEmitente);
             Adicionar(carrega, "xMunCarrega", Campo(emitente, "CIDADE"));
 
             XmlElement emit = Adicionar(inf, "emit");
@@ -311,7 +303,7 @@ namespace Garlavel
             string numero = Campo(emitente, "NUMERO_ENDERECO");
             Adicionar(endereco, "nro", numero.Length > 0 ? numero : "S/N");
             Adicionar(endereco, "xBairro", Campo(emitente, "BAIRRO"));
-            Adicionar(endereco, "cMun", Campo(emitente, "CODIGO_CIDADE"));
+            Adicionar(endereco, "cMun", municipioEmitente);
             Adicionar(endereco, "xMun", Campo(emitente, "CIDADE"));
             Opcional(endereco, "CEP", StringUtil.SomenteNumeros(Campo(emitente, "CEP")));
             Adicionar(endereco, "UF", ufEmitente);

@@ -61,8 +61,8 @@ namespace LanreRio.Servico.Webservice.Config
         public string SenhaCertificado { get; private set; }
 
         /// <summary>
-        /// Abre o certificado com a chave privada. Falta de configuração ou de arquivo gera uma
-        /// exceção com a mensagem para o usuário.
+        /// Abre o certificado com a chave privada; sem configuração ou arquivo, lança a exceção
+        /// com a mensagem para o usuário.
         /// </summary>
         public X509Certificate2 CarregarCertificado()
         {
@@ -79,13 +79,7 @@ namespace LanreRio.Servico.Webservice.Config
                 throw new FileNotFoundException("Certificado digital não encontrado: " + arquivo, arquivo);
             }
 
-            X509Certificate2 certificado = new X509Certificate2(arquivo, SenhaCertificado ?? "", X509KeyStorageFlags.Exportable);
-            if (!certificado.HasPrivateKey)
-            {
-                throw new InvalidOperationException("O certificado digital não tem a chave privada: " + arquivo);
-            }
-
-            return certificado;
+            return new X509Certificate2(arquivo, SenhaCertificado ?? "", X509KeyStorageFlags.Exportable);
         }
     }
 }

@@ -147,7 +147,7 @@ namespace Garlavel.Tests
         private static void CriarCertificado(string pfx)
         {
             string chave = Path.Combine(fPasta, "chave.pem"), cert = Path.Combine(fPasta, "cert.pem");
-            Executar("openssl", "req -quiet -x509 -newkey rsa:2048 -nodes -days 30 -subj \"/CN=TRANSPORTES EXEMPLO LTDA:12345678000195\" -keyout \"" + chave + "\" -out \"" + cert + "\"").WaitForExit();
+            Executar("openssl", "req -x509 -newkey rsa:2048 -nodes -days 30 -subj \"/CN=TRANSPORTES EXEMPLO LTDA:12345678000195\" -keyout \"" + chave + "\" -out \"" + cert + "\"").WaitForExit();
             Executar("openssl", "pkcs12 -export -in \"" + cert + "\" -inkey \"" + chave + "\" -out \"" + pfx + "\" -passout pass:1234 -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1").WaitForExit();
         }
 
