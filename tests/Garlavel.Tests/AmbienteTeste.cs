@@ -153,7 +153,7 @@ namespace Garlavel.Tests
 
         private static Process Executar(string programa, string argumentos)
         {
-            return Process.Start(new ProcessStartInfo(programa, argumentos) { UseShellExecute = false, RedirectStandardOutput = true });
+            return Process.Start(new ProcessStartInfo(programa, argumentos) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
         }
     }
 }

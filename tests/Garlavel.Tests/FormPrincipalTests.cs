@@ -143,5 +143,59 @@ namespace Garlavel.Tests
             }
             form.Hide();
         }
+    
+
+        private static string X(string argumentos)
+        {
+            Process p = Process.Start(new ProcessStartInfo("xdotool", argumentos) { UseShellExecute = false, RedirectStandardOutput = true });
+            string saida = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return saida.Trim();
+        }
+
+        private static string Janela(string nome)
+        {
+            string id = "";
+            for (int i = 0; i < 100 && id == ""; i++, Thread.Sleep(200)) id = X("search --name \"^" + nome + "$\"").Split('\n')[0];
+            return id;
+        }
+
+        [Fact]
+        public void ProgramaPedeOUsuarioAbreAJanelaPrincipalESaiDoSistema()
+        {
+            AmbienteTeste.NovoBanco();
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GarlavelMDFe.exe");
+            File.WriteAllText(exe + ".config", File.ReadAllText(exe + ".config").Replace("\"garlavel.db\"", "\"" + Config.Atual["Db.Arquivo"] + "\""));
+            Process programa = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false });
+            try
+            {
+                string senha = Janela("Garlavel MDF-e - Usu.*");
+                X("windowfocus --sync " + senha + " type --delay 50 admin");
+                X("key Tab type --delay 50 errada");
+                X("key Return");
+                Janela("MDF-e");
+                X("key Return");
+                Thread.Sleep(500);
+                Assert.Equal(senha, Janela("Garlavel MDF-e - Usu.*"));
+                X("windowfocus --sync " + senha + " type --delay 50 1234");
+                X("key Return");
+                string principal = Janela("Garlavel MDF-e");
+                Assert.NotEqual("", principal);
+                Janela("MDF-e");
+                X("key Return");
+                Thread.Sleep(500);
+
+                // ALFA, no canto da faixa de opções, e Sair do Sistema, o último item do menu do sistema.
+                X("mousemove --window " + principal + " 30 12 click 1");
+                Thread.Sleep(800);
+                X("mousemove --window " + principal + " 60 428 click 1");
+                Assert.True(programa.WaitForExit(10000));
+                Assert.Equal(0, programa.ExitCode);
+            }
+            finally
+            {
+                if (!programa.HasExited) programa.Kill();
+            }
+        }
     }
 }
