@@ -40,6 +40,18 @@ namespace Garlavel.Controls
          }
       }
 
+      protected override void OnSelectionChanged(System.EventArgs e)
+      {
+         // Mono reports the selection while the bound rows are being cleared, when they no longer
+         // have a data item; the change is reported again once the new rows are bound.
+         foreach (DataGridViewRow linha in SelectedRows)
+         {
+            if (linha.DataBoundItem == null) return;
+         }
+         if (CurrentRow != null && CurrentRow.DataBoundItem == null) return;
+         base.OnSelectionChanged(e);
+      }
+
       protected override void OnResize(System.EventArgs e)
       {
          base.OnResize(e);
