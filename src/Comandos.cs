@@ -53,7 +53,7 @@ namespace Garlavel
                 using (DbSql db = new DbSql())
                 {
                     ConfiguracaoServico configuracao = new ConfiguracaoServico();
-                    Tabela_MDFe registro = CarregarParaTransmitir(db, codigoMDFe);
+                    Tabela_MDFe registro = CarregarMDFe(db, codigoMDFe);
                     string chave;
                     XmlDocument mdfe = MontarMDFe(db, registro, configuracao, out chave);
 
@@ -97,7 +97,7 @@ namespace Garlavel
             {
                 using (DbSql db = new DbSql())
                 {
-                    Tabela_MDFe registro = CarregarParaTransmitir(db, codigoMDFe);
+                    Tabela_MDFe registro = CarregarMDFe(db, codigoMDFe);
                     string chave;
                     XmlDocument mdfe = MontarMDFe(db, registro, new ConfiguracaoServico(), out chave);
 
@@ -180,7 +180,7 @@ namespace Garlavel
         }
 
         /// <summary>
-        /// Exclui um MDF-e não enviado e seus vínculos com as notas, que voltam à lista de notas.
+        /// Exclui o MDF-e e seus vínculos com as notas, que voltam à lista de notas.
         /// </summary>
         public InfoResult Deletar(int codigoMDFe)
         {
@@ -188,17 +188,6 @@ namespace Garlavel
             {
                 using (DbSql db = new DbSql())
                 {
-                    object status = db.Escalar("SELECT StatusMDFe FROM TABELA_MDFE WHERE CodigoMDFe = @p0", codigoMDFe);
-                    if (status == null || status == DBNull.Value)
-                    {
-                        return Resultado(false, "MDF-e não encontrado.");
-                    }
-
-                    if ((StatusMDFe)Convert.ToInt32(status) != StatusMDFe.NaoEnviado)
-                    {
-                        return Resultado(false, "Somente MDF-e não enviado pode ser deletado.");
-                    }
-
                     db.Executar("DELETE FROM TABELA_MDFE_NOTA WHERE CodigoMDFe = @p0", codigoMDFe);
                     db.Executar("DELETE FROM TABELA_MDFE WHERE CodigoMDFe = @p0", codigoMDFe);
                     return Resultado(true, "MDF-e deletado.");
@@ -209,20 +198,6 @@ namespace Garlavel
         #endregion
 
         #region Montagem do MDF-e
-
-        /// <summary>
-        /// Carrega o registro e confirma que ainda não foi transmitido.
-        /// </summary>
-        static Tabela_MDFe CarregarParaTransmitir(DbSql db, int codigoMDFe)
-        {
-            Tabela_MDFe registro = CarregarMDFe(db, codigoMDFe);
-            if (registro.StatusMDFe != StatusMDFe.NaoEnviado)
-            {
-                throw new InvalidOperationException("O MDF-e já foi transmitido (" + Status.Nome(registro.StatusMDFe) + ").");
-            }
-
-            return registro;
-        }
 
         /// <summary>
         /// Monta o documento MDFe 3.00 do registro (emitente, veículo, motorista, notas agrupadas

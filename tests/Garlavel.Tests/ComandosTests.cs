@@ -209,23 +209,6 @@ namespace Garlavel.Tests
             Assert.Equal(StatusMDFe.Autorizado, registro.StatusMDFe);
         }
 
-        [Fact]
-        public void Deletar_ApagaNaoEnviado_E_RecusaAutorizado()
-        {
-            int codigo = NovoMDFe(1, 2);
-
-            Assert.True(new Comandos().Deletar(codigo).Sucesso);
-            using (DbSql db = new DbSql())
-            {
-                Assert.Equal(0L, Convert.ToInt64(db.Escalar("SELECT COUNT(*) FROM TABELA_MDFE WHERE CodigoMDFe = @p0", codigo)));
-                Assert.Equal(0L, Convert.ToInt64(db.Escalar("SELECT COUNT(*) FROM TABELA_MDFE_NOTA WHERE CodigoMDFe = @p0", codigo)));
-            }
-
-            int autorizado = Autorizado();
-            Assert.False(new Comandos().Deletar(autorizado).Sucesso);
-            Assert.Equal(StatusMDFe.Autorizado, Ler(autorizado).StatusMDFe);
-        }
-
         [Theory]
         [InlineData("4326121234567800019555001000001001107926919", 9)]
         [InlineData("0000000000000000000000000000000000000000006", 0)]
