@@ -36,7 +36,9 @@ fi
 
 export USERPROFILE=${USERPROFILE:-$HOME}
 export PATH=$top/stubs:$PATH
-case "${LANG:-C}" in C|C.*|POSIX) export LANG=pt_BR.UTF-8 ;; esac
+# Programa em português: a cultura pt-BR precisa do locale do sistema (sem ele, o teclado do X falha com acentos).
+if ! locale -a 2>/dev/null | grep -qi '^pt_BR.utf8$' && [ "$(id -u)" = 0 ]; then localedef -i pt_BR -f UTF-8 pt_BR.UTF-8 2>/dev/null || true; fi
+if locale -a 2>/dev/null | grep -qi '^pt_BR.utf8$'; then case "${LANG:-C}" in C|C.*|POSIX) export LANG=pt_BR.UTF-8 ;; esac; fi
 if [ -n "$DISPLAY" ]; then
   exec mono "$bin/GarlavelMDFe.exe"
 else
