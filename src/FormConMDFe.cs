@@ -734,8 +734,8 @@ namespace Garlavel
         {
             string chaveNFe = txtChaveNFe.Text;
             // Tag carries the key filter for Consulta: a comma list of manifest codes such as
-            // "12,15", "-1" when the key is not found, or "0" for no key filter. Only a complete
-            // 44-digit key triggers the lookup; any other text resets Tag to "0".
+            // "12,15", "-1" when no manifest carries the key, or "0" for no key filter. Only a
+            // complete 44-digit key triggers the lookup; any other text resets Tag to "0".
             if (chaveNFe.Length == 44 && chaveNFe.All(char.IsDigit))
             {
                 string valoresRetorno = ConsultarCodigosMDFePorChaveNFe(chaveNFe);
@@ -755,13 +755,13 @@ namespace Garlavel
         // Busca o codigoMDFe das NF-e com essa chaveNFe
         private string ConsultarCodigosMDFePorChaveNFe(string chaveNFe)
         {
-            // The LEFT JOIN gives one row per manifest linked to the invoice key. The method
-            // returns "-1" only when no invoice row has that key.
+            // The join gives one row per manifest linked to the invoice key. The method returns
+            // "-1" when no manifest carries that key.
             DbSql db = new DbSql();
             List<string> filtroConsulta = new List<string>();
 
             string query = $"SELECT Tabela_MDFe_Nota.CodigoMDFe FROM Tabela_Nota1 " +
-                $"LEFT JOIN Tabela_MDFe_Nota ON Tabela_Nota1.Link = Tabela_MDFe_Nota.Link " +
+                $"INNER JOIN Tabela_MDFe_Nota ON Tabela_Nota1.Link = Tabela_MDFe_Nota.Link " +
                 $"WHERE Tabela_Nota1.ChaveNFe = '{chaveNFe}' ";
 
 

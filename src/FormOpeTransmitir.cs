@@ -584,6 +584,7 @@ namespace Garlavel
                 {
                     novaMDFe = true;
                     fRegistro.Dia = System.DateTime.Now;
+                    fRegistro.Data_Inclusao = fRegistro.Dia = DateTime.Today;
                     fRegistro.Unidade_Negocio = cBase.IdUnidadeAtual;
                     fRegistro.Funcionario = Config.Atual.UsuarioID;
                     fRegistro.StatusMDFe = StatusMDFe.NaoEnviado;
@@ -593,7 +594,6 @@ namespace Garlavel
                 fRegistro.Numero = fMDFe_Numero;
                 fRegistro.Serie = fMDFe_Serie;
 
-                fRegistro.Data_Inclusao = fRegistro.Dia = DateTime.Today;
                 fRegistro.RodVeiculo = Convert.ToInt32(comboVeiculo.SelectedValue);
                 fRegistro.RodMot_CPF = StringUtil.SomenteNumeros(textCPF.Text);
                 fRegistro.RodMot_Nome = comboNome.Text;

@@ -131,6 +131,8 @@ namespace Garlavel.Tests
             chave.Text = chave.Text.Substring(1);
             Assert.Equal(new[] { "Informe os 44 dígitos da chave da NF-e." }, Clique("OK"));
             Assert.Equal(new[] { "Não foi localizada a chave da NF-e." }, Responder(() => chave.Text = new string('9', 44)));
+            // A nota existe, mas nenhum MDF-e a leva.
+            Assert.Equal(new[] { "Não foi localizada a chave da NF-e." }, Responder(() => chave.Text = "43261212345678000195550010000010051079585952"));
             Assert.Equal(new[] { Vazia }, Clique("OK"));
         }
 
@@ -149,11 +151,14 @@ namespace Garlavel.Tests
         [Fact]
         public void TransmitirAtualizaALinha()
         {
-            Abrir(NaoEnviado);
+            // De outro dia: gravar antes de transmitir mantém o dia da emissão.
+            int n = Novo(5, NaoEnviado, 1);
+            Abrir();
             // "Não" aos testes transmite à SEFAZ; a impressão é fechada.
             Assert.Contains("(Autorizado para testes)?", Clique("Transmitir", DialogResult.No, f => { if (f is FormOpeTransmitir) Clicar(f, "OK"); else f.Close(); }).Single());
             Assert.Equal(new[] { "4 - MDF-e Autorizado" }, Coluna("colStatusMFDe"));
             Assert.StartsWith("100 - Autorizado o uso do MDF-e", Coluna("colErro")[0]);
+            Assert.Equal(DateTime.Today.AddDays(-5), Ler(n).Dia);
             Assert.Equal("011110", Estado());
         }
 
