@@ -583,7 +583,6 @@ namespace Garlavel
                 if (fRegistro.CodigoMDFe == 0)
                 {
                     novaMDFe = true;
-                    fRegistro.Dia = System.DateTime.Now;
                     fRegistro.Data_Inclusao = fRegistro.Dia = DateTime.Today;
                     fRegistro.Unidade_Negocio = cBase.IdUnidadeAtual;
                     fRegistro.Funcionario = Config.Atual.UsuarioID;
