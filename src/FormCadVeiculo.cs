@@ -39,7 +39,7 @@ namespace Garlavel
         private Label label1;
         private TextBox textPlaca;
         private Label label3;
-        private InteitoEdit textRenavan;
+        private InteiroEdit textRenavan;
         private Panel panelTab1;
         private AxCommandBars axCommandBars;
         private AxTabControl axTabControl;
@@ -511,14 +511,14 @@ namespace Garlavel
         private Label label5;
         private Label label2;
         private Label label4;
-        private InteitoEdit textCapacidadeM3;
+        private InteiroEdit textCapacidadeM3;
         private Controls.ComboEdit comboTipoPropriedade;
         private Controls.ComboEdit comboEstado;
         private Controls.ComboEdit comboTipoCarroceria;
         private Controls.ComboEdit comboTipoRodado;
         private Controls.ComboEdit comboTipoVeiculo;
-        private InteitoEdit textCapacidadeKg;
-        private InteitoEdit textTara;
+        private InteiroEdit textCapacidadeKg;
+        private InteiroEdit textTara;
         /// <summary>
         /// Método utilizado pelo designer para inicializar os componentes da janela
         /// </summary>
@@ -530,7 +530,7 @@ namespace Garlavel
             this.label1 = new System.Windows.Forms.Label();
             this.textPlaca = new System.Windows.Forms.TextBox();
             this.label3 = new System.Windows.Forms.Label();
-            this.textRenavan = new Garlavel.Controls.InteitoEdit();
+            this.textRenavan = new Garlavel.Controls.InteiroEdit();
             this.panelTab1 = new System.Windows.Forms.Panel();
             this.comboTipoPropriedade = new Garlavel.Controls.ComboEdit();
             this.comboEstado = new Garlavel.Controls.ComboEdit();
@@ -545,9 +545,9 @@ namespace Garlavel
             this.label5 = new System.Windows.Forms.Label();
             this.label4 = new System.Windows.Forms.Label();
             this.label2 = new System.Windows.Forms.Label();
-            this.textCapacidadeKg = new Garlavel.Controls.InteitoEdit();
-            this.textTara = new Garlavel.Controls.InteitoEdit();
-            this.textCapacidadeM3 = new Garlavel.Controls.InteitoEdit();
+            this.textCapacidadeKg = new Garlavel.Controls.InteiroEdit();
+            this.textTara = new Garlavel.Controls.InteiroEdit();
+            this.textCapacidadeM3 = new Garlavel.Controls.InteiroEdit();
             this.axCommandBars = new AxXtremeCommandBars.AxCommandBars();
             this.axTabControl = new AxXtremeSuiteControls.AxTabControl();
             this.panelTab1.SuspendLayout();

@@ -10,7 +10,7 @@ namespace Garlavel.Tests
     /// </summary>
     public class ControlesTests
     {
-        private class InteitoTeste : InteitoEdit
+        private class InteiroTeste : InteiroEdit
         {
             public bool Recusa(char tecla)
             {
@@ -27,7 +27,7 @@ namespace Garlavel.Tests
             {
                 Panel painel = new Panel();
                 TextBox placa = new TextBox { Text = "ABC1234" };
-                InteitoEdit tara = new InteitoEdit { Text = "10" };
+                InteiroEdit tara = new InteiroEdit { Text = "10" };
                 CheckBox marca = new CheckBox();
                 painel.Controls.AddRange(new Control[] { placa, tara, marca });
                 form.Controls.Add(painel);
@@ -46,9 +46,9 @@ namespace Garlavel.Tests
         }
 
         [Fact]
-        public void InteitoEdit_AceitaSoAlgarismos()
+        public void InteiroEdit_AceitaSoAlgarismos()
         {
-            using (InteitoTeste numero = new InteitoTeste())
+            using (InteiroTeste numero = new InteiroTeste())
             {
                 Assert.True(numero.Recusa('a'));
                 Assert.True(numero.Recusa('-'));

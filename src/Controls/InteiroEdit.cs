@@ -8,7 +8,7 @@ namespace Garlavel.Controls
    /// <summary>
    /// Caixa de texto que aceita só algarismos e dá o número inteiro digitado.
    /// </summary>
-   public class InteitoEdit : TextBox
+   public class InteiroEdit : TextBox
    {
       /// <summary>
       /// Nome do campo da tabela ligado ao controle.
