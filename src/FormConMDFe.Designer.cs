@@ -28,12 +28,12 @@ namespace Garlavel
             this.panelResultado = new System.Windows.Forms.Panel();
             this.dataNFe = new Garlavel.Controls.DataGridViewEdit();
             this.dataResultado = new Garlavel.Controls.DataGridViewEdit();
-            this.colStatusMFDe = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colStatusMDFe = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colNumero = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colSerie = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colData = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colOperador = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.colChaveNFe = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colChaveMDFe = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colErro = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.panelFiltros = new System.Windows.Forms.Panel();
             this.txtChaveNFe = new System.Windows.Forms.TextBox();
@@ -147,12 +147,12 @@ namespace Garlavel
             this.dataResultado.CellBorderStyle = System.Windows.Forms.DataGridViewCellBorderStyle.None;
             this.dataResultado.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.dataResultado.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
-            this.colStatusMFDe,
+            this.colStatusMDFe,
             this.colNumero,
             this.colSerie,
             this.colData,
             this.colOperador,
-            this.colChaveNFe,
+            this.colChaveMDFe,
             this.colErro});
             this.dataResultado.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dataResultado.GridColor = System.Drawing.SystemColors.Control;
@@ -170,13 +170,13 @@ namespace Garlavel
             this.dataResultado.CellPainting += new System.Windows.Forms.DataGridViewCellPaintingEventHandler(this.dataResultado_CellPainting);
             this.dataResultado.SelectionChanged += new System.EventHandler(this.dataResultado_SelectionChanged);
             // 
-            // colStatusMFDe
+            // colStatusMDFe
             // 
-            this.colStatusMFDe.DataPropertyName = "Status";
-            this.colStatusMFDe.HeaderText = "Status MDF-e";
-            this.colStatusMFDe.Name = "colStatusMFDe";
-            this.colStatusMFDe.ReadOnly = true;
-            this.colStatusMFDe.Width = 110;
+            this.colStatusMDFe.DataPropertyName = "Status";
+            this.colStatusMDFe.HeaderText = "Status MDF-e";
+            this.colStatusMDFe.Name = "colStatusMDFe";
+            this.colStatusMDFe.ReadOnly = true;
+            this.colStatusMDFe.Width = 110;
             // 
             // colNumero
             // 
@@ -212,13 +212,13 @@ namespace Garlavel
             this.colOperador.ReadOnly = true;
             this.colOperador.Width = 140;
             // 
-            // colChaveNFe
+            // colChaveMDFe
             // 
-            this.colChaveNFe.DataPropertyName = "ChaveMDFe";
-            this.colChaveNFe.HeaderText = "Chave MDF-e";
-            this.colChaveNFe.Name = "colChaveNFe";
-            this.colChaveNFe.ReadOnly = true;
-            this.colChaveNFe.Width = 280;
+            this.colChaveMDFe.DataPropertyName = "ChaveMDFe";
+            this.colChaveMDFe.HeaderText = "Chave MDF-e";
+            this.colChaveMDFe.Name = "colChaveMDFe";
+            this.colChaveMDFe.ReadOnly = true;
+            this.colChaveMDFe.Width = 280;
             // 
             // colErro
             // 
@@ -472,12 +472,12 @@ namespace Garlavel
         private System.Windows.Forms.CheckBox checkEncerrado;
         private System.Windows.Forms.CheckBox checkAutorizado;
         private System.Windows.Forms.PictureBox tempExportaIcone;
-        private System.Windows.Forms.DataGridViewTextBoxColumn colStatusMFDe;
+        private System.Windows.Forms.DataGridViewTextBoxColumn colStatusMDFe;
         private System.Windows.Forms.DataGridViewTextBoxColumn colNumero;
         private System.Windows.Forms.DataGridViewTextBoxColumn colSerie;
         private System.Windows.Forms.DataGridViewTextBoxColumn colData;
         private System.Windows.Forms.DataGridViewTextBoxColumn colOperador;
-        private System.Windows.Forms.DataGridViewTextBoxColumn colChaveNFe;
+        private System.Windows.Forms.DataGridViewTextBoxColumn colChaveMDFe;
         private System.Windows.Forms.DataGridViewTextBoxColumn colErro;
         private System.Windows.Forms.TextBox txtChaveNFe;
         private System.Windows.Forms.Label lblChaveNFe;

@@ -192,9 +192,9 @@ namespace Garlavel
                         string sFiltro = "";
                         nomeEmpresa = Program.Lic.Nome;
                         FormImpressao.MostrarImpressoraPDF = true;
-                        GridImprimir WAGridImprimir = new GridImprimir(new HostInfo(Config.Atual),
+                        GridImprimir gridImprimir = new GridImprimir(new HostInfo(Config.Atual),
                                                                        dataResultado, dataNFe, "CodigoMDFe");
-                        WAGridImprimir.Imprimir(nomeEmpresa, sTitulo, sFiltro, Program.VersaoAtual);
+                        gridImprimir.Imprimir(nomeEmpresa, sTitulo, sFiltro, Program.VersaoAtual);
                         dataResultado_SelectionChanged(dataResultado, EventArgs.Empty);
                     }
                     catch (Exception erro)
@@ -412,17 +412,17 @@ namespace Garlavel
             // position. It returns before the empty-result message below.
             if (TableConsulta.Rows.Count > 0 && codigoMDFe > 0)
             {
-                using (DataTable tVenda = db.Fill(query.ToString()))
+                using (DataTable tMDFe = db.Fill(query.ToString()))
                 {
                     DataRow row = TableConsulta.Select("CodigoMDFe = " + codigoMDFe.ToString()).FirstOrDefault();
 
-                    if (tVenda != null && tVenda.Rows.Count > 0)
+                    if (tMDFe != null && tMDFe.Rows.Count > 0)
                     {
                         if (row != null)
                         {
                             // Values are copied by position, so the SELECT column order must match
                             // the first columns of TableConsulta.
-                            row.ItemArray = tVenda.Rows[0].ItemArray;
+                            row.ItemArray = tMDFe.Rows[0].ItemArray;
                             dataResultado.Refresh();
                         }
                     }

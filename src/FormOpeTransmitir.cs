@@ -29,7 +29,7 @@ namespace Garlavel
         PictureBox pictureBox1;
         LabelEdit labelNumero;
         LabelEdit labelEdit1;
-        TextBox textSataus;
+        TextBox textStatus;
         LabelEdit labelEdit2;
         TextBox textRetorno;
         LabelEdit labelEdit3;
@@ -61,7 +61,7 @@ namespace Garlavel
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormOpeTransmitir));
             this.botaoTransmitir = new AxXtremeSuiteControls.AxPushButton();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
-            this.textSataus = new System.Windows.Forms.TextBox();
+            this.textStatus = new System.Windows.Forms.TextBox();
             this.textRetorno = new System.Windows.Forms.TextBox();
             this.textCPF = new System.Windows.Forms.MaskedTextBox();
             this.labelEdit2 = new Garlavel.Controls.LabelEdit();
@@ -93,7 +93,7 @@ namespace Garlavel
             this.botaoTransmitir.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("botaoTransmitir.OcxState")));
             this.botaoTransmitir.Size = new System.Drawing.Size(121, 21);
             this.botaoTransmitir.TabIndex = 7;
-            this.botaoTransmitir.ClickEvent += new System.EventHandler(this.botaoGravar_ClickEvent);
+            this.botaoTransmitir.ClickEvent += new System.EventHandler(this.botaoTransmitir_ClickEvent);
             // 
             // pictureBox1
             // 
@@ -106,17 +106,17 @@ namespace Garlavel
             this.pictureBox1.TabIndex = 14;
             this.pictureBox1.TabStop = false;
             // 
-            // textSataus
+            // textStatus
             // 
-            this.textSataus.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+            this.textStatus.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.textSataus.Location = new System.Drawing.Point(315, 233);
-            this.textSataus.MaxLength = 60;
-            this.textSataus.Name = "textSataus";
-            this.textSataus.ReadOnly = true;
-            this.textSataus.Size = new System.Drawing.Size(275, 20);
-            this.textSataus.TabIndex = 5;
-            this.textSataus.TabStop = false;
+            this.textStatus.Location = new System.Drawing.Point(315, 233);
+            this.textStatus.MaxLength = 60;
+            this.textStatus.Name = "textStatus";
+            this.textStatus.ReadOnly = true;
+            this.textStatus.Size = new System.Drawing.Size(275, 20);
+            this.textStatus.TabIndex = 5;
+            this.textStatus.TabStop = false;
             // 
             // textRetorno
             // 
@@ -337,7 +337,7 @@ namespace Garlavel
             this.Controls.Add(this.pictureBox1);
             this.Controls.Add(this.textRetorno);
             this.Controls.Add(this.labelEdit2);
-            this.Controls.Add(this.textSataus);
+            this.Controls.Add(this.textStatus);
             this.Controls.Add(this.labelEdit1);
             this.Controls.Add(this.labelEdit10);
             this.Controls.Add(this.labelEdit9);
@@ -423,7 +423,7 @@ namespace Garlavel
             }
 
             labelVersaoMDFe.Text = ProgramUtil.GetVersaoAtual();
-            textSataus.BackColor = SystemColors.Info;
+            textStatus.BackColor = SystemColors.Info;
             textRetorno.BackColor = SystemColors.Info;
             labelEstado.Text = Program.Lic.UF;
 
@@ -472,12 +472,12 @@ namespace Garlavel
                     comboNome.Enabled = false;
                 }
 
-                textSataus.Text = Status.Nome(fRegistro.StatusMDFe);
+                textStatus.Text = Status.Nome(fRegistro.StatusMDFe);
                 textRetorno.Text = fRegistro.ErroMDFe;
             }
             else
             {
-                textSataus.Text = Status.Nome(StatusMDFe.NaoEnviado);
+                textStatus.Text = Status.Nome(StatusMDFe.NaoEnviado);
             }
             
             if (Program.IsProject)
@@ -495,7 +495,7 @@ namespace Garlavel
 		/// None keeps it open after any failure. If printing throws, the result is Cancel even
 		/// though the manifest was already saved and transmitted.
 		/// </summary>
-		void botaoGravar_ClickEvent(object sender, EventArgs e)
+		void botaoTransmitir_ClickEvent(object sender, EventArgs e)
 		{
             if (podeGravarMDFe() && gravarMDFe())
             {
@@ -618,9 +618,9 @@ namespace Garlavel
                         // transmission.
                         if (Program.IsProject)
                         {
-                            DialogResult x = MessageBox.Show("Você deseja gerar o MDF-e como (Autorizado para testes)?",
+                            DialogResult resposta = MessageBox.Show("Você deseja gerar o MDF-e como (Autorizado para testes)?",
                                 "MDF-e", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-                            if (x == DialogResult.Yes)
+                            if (resposta == DialogResult.Yes)
                             {
                                 if (Transmitir_MDFe_Testes(fRegistro.CodigoMDFe))
                                 {
@@ -665,7 +665,7 @@ namespace Garlavel
             }
 
             if (result.Sucesso) fRegistro.StatusMDFe = StatusMDFe.Autorizado;
-                            textSataus.Text = Status.Nome(fRegistro.StatusMDFe);
+                            textStatus.Text = Status.Nome(fRegistro.StatusMDFe);
             textRetorno.Text = result.Mensagem;
 
             if (result.Sucesso)
@@ -693,7 +693,7 @@ namespace Garlavel
             InfoResult result = cmd.TransmitirTestes(codigoMDFe);
 
             if (result.Sucesso) fRegistro.StatusMDFe = StatusMDFe.Autorizado;
-                            textSataus.Text = Status.Nome(fRegistro.StatusMDFe);
+                            textStatus.Text = Status.Nome(fRegistro.StatusMDFe);
             textRetorno.Text = result.Mensagem;
 
             if (result.Sucesso)

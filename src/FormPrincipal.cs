@@ -20,7 +20,7 @@ namespace Garlavel
    public class FormPrincipal : FormBase
    {
       /// <summary>
-      /// Instrução deisgner
+      /// Instrução designer
       /// </summary>
       private IContainer components;
       /// <summary>
@@ -360,11 +360,11 @@ namespace Garlavel
          TemaUtil.SetTema(typeof(TemaOffice2013), this.axCommandBars);
       }
       /// <summary>
-      /// O principal formulondo do sistema
+      /// O principal formulário do sistema
       /// </summary>
       /// <param name="sender">emissor do evento</param>
       /// <param name="e">evento passado</param>
-      private void FormMain_Load(object sender, EventArgs e)
+      private void FormPrincipal_Load(object sender, EventArgs e)
       {
          Text = "Garlavel MDF-e";
 
@@ -420,7 +420,7 @@ namespace Garlavel
          this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
          this.Text = "FormMainMDI";
          this.WindowState = System.Windows.Forms.FormWindowState.Minimized;
-         this.Load += new System.EventHandler(this.FormMain_Load);
+         this.Load += new System.EventHandler(this.FormPrincipal_Load);
          ((System.ComponentModel.ISupportInitialize)(this.axCommandBars)).EndInit();
          this.ResumeLayout(false);
       }

@@ -132,7 +132,7 @@ namespace Garlavel.Tests
                     AmbienteTeste.Clicar(f, "Cancelar");
                     return;
                 }
-                dialogo = new[] { f.Text, Campo<Label>(f, "labelNumero").Text, Campo<Label>(f, "labelEstado").Text, Campo<TextBox>(f, "textSataus").Text,
+                dialogo = new[] { f.Text, Campo<Label>(f, "labelNumero").Text, Campo<Label>(f, "labelEstado").Text, Campo<TextBox>(f, "textStatus").Text,
                     Campo<ComboBox>(f, "comboModal").Text, Campo<ComboBox>(f, "comboVeiculo").Text, Campo<Label>(f, "labelVersaoMDFe").Text };
                 Preencher(f, "JOSE DA SILVA", "52998224725");
                 Campo<TextBox>(f, "textObservacoes").Text = "Entrega urgente";
@@ -192,7 +192,7 @@ namespace Garlavel.Tests
             form.Show();
             Application.DoEvents();
             Assert.Equal(new object[] { "IJK5L67", "JOSE DA SILVA", "MDF-e Autorizado", mdfe.ErroMDFe, true, false },
-                new object[] { Campo<ComboBox>(form, "comboVeiculo").Text, Campo<ComboBox>(form, "comboNome").Text, Campo<TextBox>(form, "textSataus").Text,
+                new object[] { Campo<ComboBox>(form, "comboVeiculo").Text, Campo<ComboBox>(form, "comboNome").Text, Campo<TextBox>(form, "textStatus").Text,
                     Campo<TextBox>(form, "textRetorno").Text, Campo<MaskedTextBox>(form, "textCPF").ReadOnly, Campo<ComboBox>(form, "comboNome").Enabled });
 
             // O motorista de um MDF-e anterior aparece na lista e preenche o CPF.

@@ -90,7 +90,7 @@ namespace Garlavel.Tests
             Novo(0, Encerrado, 6);
             Abrir();
             Assert.Equal(new[] { "0 - MDF-e Não enviado", "4 - MDF-e Autorizado", "ADMIN", "ADMIN", "", chave, "Pendente", "" },
-                new[] { "colStatusMFDe", "colOperador", "colChaveNFe", "colErro" }.SelectMany(c => Coluna(c)));
+                new[] { "colStatusMDFe", "colOperador", "colChaveMDFe", "colErro" }.SelectMany(c => Coluna(c)));
             Selecionar(1);
             Assert.Equal(new[] { "1001", "1002" }, Coluna("colNFeNumero", "dataNFe"));
         }
@@ -156,7 +156,7 @@ namespace Garlavel.Tests
             Abrir();
             // "Não" aos testes transmite à SEFAZ; a impressão é fechada.
             Assert.Contains("(Autorizado para testes)?", Clique("Transmitir", DialogResult.No, f => { if (f is FormOpeTransmitir) Clicar(f, "OK"); else f.Close(); }).Single());
-            Assert.Equal(new[] { "4 - MDF-e Autorizado" }, Coluna("colStatusMFDe"));
+            Assert.Equal(new[] { "4 - MDF-e Autorizado" }, Coluna("colStatusMDFe"));
             Assert.StartsWith("100 - Autorizado o uso do MDF-e", Coluna("colErro")[0]);
             Assert.Equal(DateTime.Today.AddDays(-5), Ler(n).Dia);
             Assert.Equal("011110", Estado());
@@ -184,7 +184,7 @@ namespace Garlavel.Tests
             Abrir(Autorizado);
             Filtrar("checkEncerrado");
             Assert.Contains("deseja encerrar", Clique("Encerrar").Single());
-            Assert.Equal(new[] { "3 - MDF-e Encerrado" }, Coluna("colStatusMFDe"));
+            Assert.Equal(new[] { "3 - MDF-e Encerrado" }, Coluna("colStatusMDFe"));
             Assert.Equal(Encerrado, Ler(Numero()).StatusMDFe);
         }
 
@@ -199,7 +199,7 @@ namespace Garlavel.Tests
                 Clicar(f, "OK");
             }));
             Tabela_MDFe m = Ler(Numero());
-            Assert.Equal(new object[] { "Maria Souza", "11144477735", 1, "4 - MDF-e Autorizado" }, new object[] { m.RodMot_Nome, m.RodMot_CPF, m.SeqEvento, Coluna("colStatusMFDe")[0] });
+            Assert.Equal(new object[] { "Maria Souza", "11144477735", 1, "4 - MDF-e Autorizado" }, new object[] { m.RodMot_Nome, m.RodMot_CPF, m.SeqEvento, Coluna("colStatusMDFe")[0] });
         }
 
         [Fact]
