@@ -187,10 +187,9 @@ namespace Garlavel
                         // matched to each row by "CodigoMDFe". The selection handler call
                         // afterwards puts back only the current manifest's invoices.
                         CarregarNFeRelacionadas();
-                        string nomeEmpresa = "";
+                        string nomeEmpresa = Program.Lic.Nome;
                         string sTitulo = this.Text;
                         string sFiltro = "";
-                        nomeEmpresa = Program.Lic.Nome;
                         FormImpressao.MostrarImpressoraPDF = true;
                         GridImprimir gridImprimir = new GridImprimir(new HostInfo(Config.Atual),
                                                                        dataResultado, dataNFe, "CodigoMDFe");
@@ -247,10 +246,9 @@ namespace Garlavel
                 {
                     if (TemaUtil.ShowDialog(formOpeCancelar, this) == DialogResult.OK)
                     {
-                        string ASCII_Justificativa = formOpeCancelar.Justificativa;
                         Cursor.Current = Cursors.WaitCursor;
                         Comandos mdfeComando = new Comandos();
-                        InfoResult result = mdfeComando.Cancelar(Convert.ToInt32(((DataRowView)dataResultado.CurrentRow.DataBoundItem)["CodigoMDFe"]), ASCII_Justificativa);
+                        InfoResult result = mdfeComando.Cancelar(Convert.ToInt32(((DataRowView)dataResultado.CurrentRow.DataBoundItem)["CodigoMDFe"]), formOpeCancelar.Justificativa);
 
                         if (result.Sucesso)
                         {
@@ -476,11 +474,6 @@ namespace Garlavel
                     if (dataResultado.Columns[i].Visible == true)
                         newWidth = newWidth + dataResultado.Columns[i].Width;
                 }
-                int newHeight = dataResultado.Rows.Count * dataResultado.RowTemplate.Height;
-                newHeight = newHeight + dataResultado.ColumnHeadersHeight;
-                newHeight = newHeight + dataResultado.ColumnHeadersHeight;
-                if (dataResultado.ColumnHeadersVisible)
-                    newHeight = newHeight + dataResultado.ColumnHeadersHeight;
                 if (newWidth > this.Width)
                     this.Width = newWidth;
                 fExecutouUmaConsulta = true;
@@ -511,7 +504,6 @@ namespace Garlavel
                     fMenu.SetChecked(70, true);
                     fMenu.SetChecked(71, false);
                     fMenu.SetEnabled(74, false); //Imprimir
-                    fMenu.SetEnabled(77, false); //Exportar
                     fMenu.SetEnabled(77, false); //Exportar
                     fMenu.SetEnabled(4, false);  //Deletar
                     fMenu.SetEnabled(50, false);  //Opção
@@ -600,7 +592,7 @@ namespace Garlavel
 
             string chaveNFe = txtChaveNFe.Text;
             // An empty key means no key filter; 1 to 43 characters are rejected.
-            if ((chaveNFe).ToString().Length > 0 && (chaveNFe).ToString().Length < 44)
+            if (chaveNFe.Length > 0 && chaveNFe.Length < 44)
             {
                 MessageBox.Show("Informe os 44 dígitos da chave da NF-e.", "MDF-e", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 txtChaveNFe.Focus();

@@ -279,7 +279,6 @@ namespace Garlavel
             panelResultado.Size = panelFiltros.Size;
 
             panelResumo.Location = panelFiltros.Location;
-            panelResumo.Location = panelFiltros.Location;
         }
 
 		private void botaoOk_ClickEvent(object sender, EventArgs e)
@@ -396,14 +395,6 @@ namespace Garlavel
                     {
                         iGridListaLargura = iGridListaLargura + this.dataResultado.Columns[i].Width;
                     }
-                }
-
-                int iGridListaAltura = this.dataResultado.Rows.Count * this.dataResultado.RowTemplate.Height;
-                iGridListaAltura = iGridListaAltura + this.dataResultado.ColumnHeadersHeight;
-                iGridListaAltura = iGridListaAltura + this.dataResultado.ColumnHeadersHeight;
-                if (this.dataResultado.ColumnHeadersVisible)
-                {
-                    iGridListaAltura = iGridListaAltura + this.dataResultado.ColumnHeadersHeight;
                 }
 
                 // The form only grows here and never shrinks.

@@ -351,7 +351,7 @@ namespace Garlavel
          // bars lets them host the child forms and the tab workspace enabled below.
          foreach (System.Windows.Forms.Control control1 in Controls)
             if (control1 is MdiClient)
-               axCommandBars.SetMDIClient((control1.Handle).ToInt32());
+               axCommandBars.SetMDIClient(control1.Handle.ToInt32());
 
          // Open MDI children appear as tabs.
          axCommandBars.ShowTabWorkspace(true);
